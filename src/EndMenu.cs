@@ -50,6 +50,7 @@ public class EndMenu : MonoBehaviour
         if(mScore == bestScore && mScore > 0) {
             Invoke("ShowStamp", timeToShowStamp);
         }
+        InvokeRepeating("TryGettingScores", 1.0f, 1.0f);
     }
     void ShowStamp() {
         _stampAnim.Play("NewStampShow");

@@ -8,6 +8,7 @@ public class Forest : Area
 
 	public GameObject exitForFootball;
 	public ParallaxLayer trees;
+	public ForegroundGenerator foreground;
 
 	// Use this for initialization
 	void Start ()
@@ -23,6 +24,11 @@ public class Forest : Area
 	public override void CustomStopScrollingSections ()
 	{
 		trees.isScrolling = false;
+	}
+
+	public override void HeroHitEntrance (GameObject entrance)
+	{
+		foreground.SwitchToForest ();
 	}
 
 	public override GameObject ExitForAreaType (AreaType type)

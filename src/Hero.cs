@@ -211,8 +211,8 @@ public class Hero : MonoBehaviour {
 			if (obstacle == null) {
 				// Falls back to the parent's Obstacle when the trigger's own object has none.
 				obstacle = trigger.transform.parent.gameObject.GetComponent<Obstacle> ();
-				Hit (trigger, obstacle.cause, Vector2.zero);
 			}
+			Hit (trigger, obstacle.cause, Vector2.zero);
 				
 
 		}

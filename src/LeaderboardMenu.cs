@@ -35,7 +35,7 @@ public class LeaderboardMenu : MonoBehaviour
 	{
 		// Only logged in users query scores; others see the login prompt instead.
 		if (FB.IsLoggedIn) {
-			CodyFacebook.QueryScores (ScoreCallback);
+			TelletixFacebook.QueryScores (ScoreCallback);
 			notLoggedInTextObj.SetActive (false);
 		}else{
 			notLoggedInTextObj.SetActive (true);

@@ -316,6 +316,7 @@ public class Logic : MonoBehaviour
 
         menuManager.ShowGameHud();
         hero.StartRunning();
+        Invoke("ShowTutorialJump", timeBetweenTutorials);
     }
 
     public void ShowTutorialJump()
@@ -333,6 +334,7 @@ public class Logic : MonoBehaviour
         _showingJumpTutorial = false;
         _showingSlideTutorial = false;
         CancelInvoke("LeaveTutorialJumpMenu");
+        EncryptedPlayerPrefs.SetInt(GameConstants.SHOWED_TUTORIAL, 1);
 
         // This path sets the game state too, so listeners get STATE_GAME again after the jump
         // tutorial.

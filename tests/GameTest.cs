@@ -1,0 +1,68 @@
+using System;
+using System.IO;
+using System.Linq;
+using Facebook.Unity;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// A fresh launch of the example for each test, with no stored preferences, nobody logged in and
+/// the billing stand-in unpaid; what the stand-ins print is captured.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly StringWriter output = new StringWriter();
+    readonly TextWriter _console = Console.Out;
+
+    protected GameTest()
+    {
+        Engine.Reset();
+        PlayerPrefs.DeleteAll();
+        if (FB.IsLoggedIn) FB.LogOut();
+        File.Delete("facebook-scores.txt");
+        Store.paid = false;
+        Console.SetOut(output);
+    }
+
+    public void Dispose()
+    {
+        Console.SetOut(_console);
+    }
+
+    protected static Logic Logic { get { return Logic.GetInstance(); } }
+
+    protected static void Launch()
+    {
+        Program.Start();
+    }
+
+    protected static void Do(params string[] commands)
+    {
+        foreach (string command in commands) Program.Do(command);
+    }
+
+    protected static bool Active(string name)
+    {
+        return Engine.ActiveObjects.Any(g => g.name == name);
+    }
+
+    protected static string Text(string name)
+    {
+        return Engine.ActiveObjects.First(g => g.name == name && g.GetComponent<Text>() != null).GetComponent<Text>().text;
+    }
+
+    protected static string Animation(string name)
+    {
+        return Engine.ActiveObjects.First(g => g.name == name).GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).name;
+    }
+
+    /// <summary>Plays the tutorial through, so that later runs are normal ones.</summary>
+    protected static void PassTutorial()
+    {
+        Do("click Play", "click Slide", "wait " + (Logic.timeBetweenTutorials + 0.1f), "click Jump", "wait 1");
+    }
+}

@@ -114,7 +114,7 @@ public static class Program
     }
 
     /// <summary>The screen: active texts by their object's name, tinted or iconed images, the active
-    /// buttons, the animations, and the hero.</summary>
+    /// buttons, the animations, the objects in view that the hero can touch, and the hero.</summary>
     public static void Print()
     {
         var objects = Engine.ActiveObjects.ToList();
@@ -130,6 +130,8 @@ public static class Program
         Console.WriteLine("buttons: " + string.Join(" ", objects.Where(g => g.GetComponent<Button>() != null).Select(g => g.name)));
         Console.WriteLine("animations: " + string.Join(" ", objects.Select(g => g.GetComponent<Animator>()).Where(a => a != null && a.GetCurrentAnimatorStateInfo(0).name != null)
             .Select(a => a.gameObject.name + "=" + a.GetCurrentAnimatorStateInfo(0).name)));
+        Console.WriteLine("in view: " + string.Join(" ", objects.Where(g => g.GetComponent<Collider2D>() is Collider2D c && c.enabled && g.tag != "Player" && g.tag != "Ground" && CameraUtils.IsVisible2D(c))
+            .Select(g => g.name + "@" + g.transform.position.x.ToString("F1", CultureInfo.InvariantCulture))));
         Hero hero = Logic.GetInstance().hero;
         Console.WriteLine("hero: " + hero.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).name + " x=" + hero.transform.position.x.ToString("F2", CultureInfo.InvariantCulture));
     }

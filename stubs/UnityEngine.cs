@@ -337,8 +337,8 @@ namespace UnityEngine
 
         /// <summary>The contact that a physics engine would report between a mover and another
         /// object: trigger messages when the other's collider is a trigger, else collision messages
-        /// with the nearest point of the other's bounds. A landing makes the mover's body rest on the
-        /// other until it moves up.</summary>
+        /// with the nearest point of the other's bounds. A landing puts the mover on top of the other and
+        /// makes its body rest there until it moves up.</summary>
         public static void Touch(GameObject mover, GameObject other, bool landing)
         {
             Collider2D a = mover.GetComponent<Collider2D>(), b = other.GetComponent<Collider2D>();
@@ -351,7 +351,11 @@ namespace UnityEngine
             }
             if (Physics2D.ignored.Contains((a, b)) || !a.enabled || !b.enabled) return;
             Rigidbody2D body = mover.GetComponent<Rigidbody2D>();
-            if (landing && body != null) body.RestOn(b);
+            if (landing && body != null)
+            {
+                body.RestOn(b);
+                mover.transform.position = mover.transform.position + new Vector3(0, b.bounds.max.y - a.bounds.min.y, 0);
+            }
             Vector2 point = b.bounds.ClosestPoint(a.bounds.center);
             SendAll(mover, "OnCollisionEnter2D", new Collision2D(b, point));
             SendAll(other, "OnCollisionEnter2D", new Collision2D(a, point));

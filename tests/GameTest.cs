@@ -25,6 +25,7 @@ public abstract class GameTest : IDisposable
         if (FB.IsLoggedIn) FB.LogOut();
         File.Delete("facebook-scores.txt");
         Store.paid = false;
+        Environment.SetEnvironmentVariable("FB_USER", null);
         Console.SetOut(output);
     }
 
@@ -60,9 +61,21 @@ public abstract class GameTest : IDisposable
         return Engine.ActiveObjects.First(g => g.name == name).GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).name;
     }
 
-    /// <summary>Plays the tutorial through, so that later runs are normal ones.</summary>
-    protected static void PassTutorial()
+    /// <summary>Launches with the tutorial already seen and starts a run.</summary>
+    protected static void PlayNormalRun(params string[] beforePlay)
     {
-        Do("click Play", "click Slide", "wait " + (Logic.timeBetweenTutorials + 0.1f), "click Jump", "wait 1");
+        EncryptedPlayerPrefs.SetInt(GameConstants.SHOWED_TUTORIAL, 1);
+        Launch();
+        Do(beforePlay);
+        Do("click Play");
+    }
+
+    /// <summary>Lays the scene's section of that name where the hero stands, and runs a frame.</summary>
+    protected static Section Lay(string sectionName)
+    {
+        GameObject prefab = Logic.sectionGenerator.areas.SelectMany(a => a.sectionPrefabs).First(p => p.name == sectionName);
+        Section section = Logic.GetSectionGenerator().GetActiveArea().Place(prefab, Logic.hero.transform.position.x);
+        Engine.Frame(1f / 60f);
+        return section;
     }
 }

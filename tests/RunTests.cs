@@ -6,13 +6,6 @@ public class RunTests : GameTest
 {
     static Rigidbody2D Body { get { return Logic.hero.GetComponent<Rigidbody2D>(); } }
 
-    static void PlayNormalRun()
-    {
-        EncryptedPlayerPrefs.SetInt(GameConstants.SHOWED_TUTORIAL, 1);
-        Launch();
-        Do("click Play");
-    }
-
     [Fact]
     public void AJumpAndALandingScoreAndTheBestScoreOutlivesARestart()
     {

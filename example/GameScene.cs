@@ -116,7 +116,7 @@ public static class GameScene
 
         GameObject sound = Make("SoundManager");
         SoundManager soundManager = sound.AddComponent<SoundManager>();
-        soundManager.music = Make("Music", sound.transform).AddComponent<AudioSource>();
+        soundManager.music = Make("MusicSource", sound.transform).AddComponent<AudioSource>();
         GameObject click = Make("Click", sound.transform);
         click.AddComponent<AudioSource>();
         click.AddComponent<ButtonClicker>();

@@ -70,11 +70,12 @@ public abstract class GameTest : IDisposable
         Do("click Play");
     }
 
-    /// <summary>Lays the scene's section of that name where the hero stands, and runs a frame.</summary>
+    /// <summary>Lays the scene's section of that name so that what stands in its middle (6 units in)
+    /// is where the hero is, and runs a frame.</summary>
     protected static Section Lay(string sectionName)
     {
         GameObject prefab = Logic.sectionGenerator.areas.SelectMany(a => a.sectionPrefabs).First(p => p.name == sectionName);
-        Section section = Logic.GetSectionGenerator().GetActiveArea().Place(prefab, Logic.hero.transform.position.x);
+        Section section = Logic.GetSectionGenerator().GetActiveArea().Place(prefab, Logic.hero.transform.position.x - 6);
         Engine.Frame(1f / 60f);
         return section;
     }

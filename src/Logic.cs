@@ -515,6 +515,7 @@ public class Logic : MonoBehaviour
             return;
         }
 
+        activeInputIndex = index;
         _activeInput = inputs[index];
         _activeInput.enabled = true;
         _activeInput.jumpEvent = Jump;

@@ -86,11 +86,6 @@ namespace UnityEngine
         public static int targetFrameRate;
     }
 
-    public static class Debug
-    {
-        public static void Log(object message) { Console.WriteLine(message); }
-    }
-
     public static class Gizmos
     {
         public static Color color;
@@ -120,7 +115,7 @@ namespace UnityEngine
         static void Set(string key, object value)
         {
             Values[key] = value;
-            Save();
+            Write();
         }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
@@ -134,16 +129,16 @@ namespace UnityEngine
         public static void DeleteKey(string key)
         {
             Values.Remove(key);
-            Save();
+            Write();
         }
 
         public static void DeleteAll()
         {
             Values.Clear();
-            Save();
+            Write();
         }
 
-        public static void Save()
+        static void Write()
         {
             File.WriteAllLines(Path, Values.Select(kv => kv.Key + "\t" + (kv.Value is int ? "i" : kv.Value is float ? "f" : "s")
                 + "\t" + Convert.ToString(kv.Value, CultureInfo.InvariantCulture)));
@@ -222,14 +217,13 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
-        public virtual Bounds bounds { get { return new Bounds(transform.position + (Vector3)offset, Vector3.zero); } }
+        public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
 
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = new Vector2(1, 1);
-        public override Bounds bounds { get { return new Bounds(transform.position + (Vector3)offset, size); } }
+        public override Bounds bounds { get { return new Bounds(transform.position, size); } }
     }
 
     public class Collision2D
@@ -252,8 +246,7 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture;
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { name = texture.name, texture = texture }; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { name = texture.name }; }
     }
 
     public class Texture2D : Object
@@ -265,7 +258,6 @@ namespace UnityEngine
     /// <summary>A sprite of the given world size, centred on its transform.</summary>
     public class SpriteRenderer : Behaviour
     {
-        public Sprite sprite;
         public Vector2 size = new Vector2(1, 1);
         public int sortingOrder;
         public Bounds bounds { get { return new Bounds(transform.position, size); } }

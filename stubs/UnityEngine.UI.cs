@@ -8,7 +8,6 @@ namespace UnityEngine.UI
     public class Text : Behaviour
     {
         public string text = "";
-        public Color color = Color.white;
     }
 
     public class Image : Behaviour
@@ -26,14 +25,7 @@ namespace UnityEngine.UI
             public void Invoke() { foreach (Action call in _listeners.ToArray()) call(); }
         }
 
-        public ButtonClickedEvent onClick { get; private set; } = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
         public Image image { get { return GetComponent<Image>(); } }
-
-        internal override Component Copy()
-        {
-            var copy = (Button)base.Copy();
-            copy.onClick = new ButtonClickedEvent();
-            return copy;
-        }
     }
 }

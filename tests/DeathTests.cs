@@ -42,7 +42,7 @@ public class DeathTests : GameTest
 
         Engine.Reset();
         PlayNormalRun();
-        Lay("Pies").GetComponentInChildren<Pie>().transform.localPosition = new Vector3(6, -3, 0);
+        Lay("Pies").GetComponentsInChildren<Pie>()[0].transform.localPosition = new Vector3(6, -3, 0);
         Do("touch Pie");
         Assert.Equal("Cody_Hit_Feet", Animation("Hero"));
 

@@ -102,7 +102,7 @@ public class MenuTests : GameTest
         Assert.Equal(new[] { "1 Ana 9", "2 Player 3" }, rows.Select(r => r.placeLabel.text + " " + r.nameLabel.text + " " + r.scoreLabel.text));
         Assert.Equal(Color.white, rows[0].GetComponent<Image>().color);
         Assert.Equal(rows[1].ownColor, rows[1].GetComponent<Image>().color);
-        Assert.Equal(128, rows[0].avatar.sprite.texture.width);
+        Assert.Equal("/Ana/picture?g&width=128&height=128", rows[0].avatar.sprite.name);
 
         Do("click Back", "wait 0.1");
         Assert.True(Active("MainMenu"));

@@ -100,7 +100,7 @@ public class SceneryTests : GameTest
     public void HazardsStartFromAContact()
     {
         PlayNormalRun();
-        RCCar car = Lay("Cars").GetComponentInChildren<RCCar>();
+        RCCar car = Lay("Cars").GetComponentsInChildren<RCCar>()[0];
         AudioSource engine = car.GetComponent<AudioSource>();
         float carX = car.transform.position.x;
         Do("touch RCCar", "wait 0.5");
@@ -111,7 +111,7 @@ public class SceneryTests : GameTest
         Do("wait 0.5");
         Assert.True(engine.volume < volume);
 
-        Pie pie = Lay("Pies").GetComponentInChildren<Pie>();
+        Pie pie = Lay("Pies").GetComponentsInChildren<Pie>()[0];
         Do("touch Pie");
         Assert.Equal("Pie_Crash", pie.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).name);
         Assert.True(pie.GetComponent<AudioSource>().isPlaying);
@@ -146,7 +146,7 @@ public class SceneryTests : GameTest
     public void APogoPandaJumpsEveryIntervalAlternatingSidesAndFadesBehindTheHero()
     {
         PlayNormalRun();
-        PogoPanda panda = Lay("Pandas").GetComponentInChildren<PogoPanda>();
+        PogoPanda panda = Lay("Pandas").GetComponentsInChildren<PogoPanda>()[0];
         panda.transform.localPosition = new Vector3(20, -1, 0);
         panda.transform.SetParent(null, true);
         AudioSource sound = panda.GetComponent<AudioSource>();

@@ -279,8 +279,8 @@ public static class GameScene
         mainMenu.gameCenter = gameCenterSprite;
         mainMenu.playText = Label("PlayText", Press("Play", main.transform, mainMenu.PlayButtonClicked).transform);
         mainMenu.optionsText = Label("OptionsText", Press("Options", main.transform, mainMenu.OptionsButtonClicked).transform);
-        mainMenu.moreDudeText = Label("LeaderboardText", Press("Leaderboard", main.transform, mainMenu.BriteTraButtonClicked).transform);
-        mainMenu.briteTraText = Label("TitleText", main.transform, "BriteTra");
+        mainMenu.briteTraText = Label("LeaderboardText", Press("Leaderboard", main.transform, mainMenu.BriteTraButtonClicked).transform, "Leaderboard");
+        mainMenu.moreDudeText = Label("MoreGamesText", main.transform);
         Button facebook = Press("Facebook", main.transform, mainMenu.FacebookButtonClicked);
         mainMenu.btnFacebook = facebook.gameObject;
         mainMenu.loginText = Label("LoginText", facebook.transform);

@@ -10,7 +10,7 @@ using UnityEngine;
 public static class EncryptedPlayerPrefs
 {
     const string checkSuffix = "_check";
-    const string salt = "Cody runs";
+    const string salt = "endless runner";
 
     static string Check(string key, string value)
     {

@@ -381,12 +381,11 @@ namespace UnityEngine
                 Vector2 v = body.velocity + (Physics2D.gravity * body.gravityScale + body.force * (1f / body.mass)) * dt;
                 body.force = Vector2.zero;
                 Collider2D own = body.GetComponent<Collider2D>();
-                if (body.restingOn != null && (v.y > 0 || !body.restingOn || !body.restingOn.enabled || (own != null && !own.enabled)))
+                if (body.restingOn != null && (v.y > 0 || !body.restingOn.enabled || (own != null && !own.enabled)))
                     body.restingOn = null;
                 if (body.restingOn != null)
                 {
                     v.y = 0;
-                    body.velocity = v;
                     SendAll(body.gameObject, "OnCollisionStay2D", new Collision2D(body.restingOn, body.transform.position));
                 }
                 body.velocity = v;

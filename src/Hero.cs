@@ -184,7 +184,7 @@ public class Hero : MonoBehaviour {
 			// as a head-on death.
 			if (_body.velocity.x < deathSpeedThreshold &&
 			    _startedRunning == true) {
-				DieWithCause (HeroDeath.DIE_HEAD_OBSTACLE, Vector2.zero);
+				Hit (null, HeroDeath.DIE_HEAD_OBSTACLE, Vector2.zero);
 			} else {
 				Land ();
 			}
@@ -467,6 +467,7 @@ public class Hero : MonoBehaviour {
 	public void TrampolineJump (Vector2 jumpForce)
 	{
 		ChangeState (HeroState.HERO_HIGH_JUMP);
+		_isGrounded = false;
 		_anim.Play (heroHighJumpAnimName);
 		SoundManager.GetInstance ().PlayAudioSource (trampolineSound);
 		_shouldTrampoline = true;

@@ -22,6 +22,21 @@ public class DeathTests : GameTest
     }
 
     [Fact]
+    public void LandingTooSlowEndsTheRunUnlessInGodMode()
+    {
+        PlayNormalRun();
+        Do("click Jump", "wait 0.1");
+        Rigidbody2D body = Logic.hero.GetComponent<Rigidbody2D>();
+        body.velocity = new Vector2(0, body.velocity.y);
+        Do("option GodMode true", "touch Ground");
+        Assert.False(Logic.hero.IsDead());
+
+        Do("option GodMode false", "touch Ground");
+        Assert.True(Active("EndMenu"));
+        Assert.Equal("Cody_Hit", Animation("Hero"));
+    }
+
+    [Fact]
     public void NoStampWhenTheRunDidNotSetTheBest()
     {
         EncryptedPlayerPrefs.SetInt(GameConstants.BEST_SCORE_KEY, 5);

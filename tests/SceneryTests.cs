@@ -140,6 +140,9 @@ public class SceneryTests : GameTest
         Assert.True(Logic.hero.GetComponent<Rigidbody2D>().velocity.y > 0);
         Do("wait 1.5");
         Assert.Equal("Cody_High_Fall", Animation("Hero"));
+        Do("touch Ground");
+        Assert.Equal("Cody_Land", Animation("Hero"));
+        Assert.Equal("1", Text("ScoreText"));
     }
 
     [Fact]

@@ -125,7 +125,7 @@ public class Logic : MonoBehaviour
     void OnApplicationPause(bool paused)
     {
         // Pause and focus events can both arrive for one switch. MenuManager.ShowPauseMenu ignores
-        // the second call once isPaused is set.
+        // the second call once the pause menu is shown.
         if (paused && _state == GameState.STATE_GAME)
         {
             ShowPauseMenu();
@@ -134,7 +134,7 @@ public class Logic : MonoBehaviour
 
     void OnApplicationFocus(bool focusStatus)
     {
-        if (focusStatus && _state == GameState.STATE_GAME)
+        if (!focusStatus && _state == GameState.STATE_GAME)
         {
             ShowPauseMenu();
         }
@@ -362,6 +362,8 @@ public class Logic : MonoBehaviour
     public void ShowPauseMenu()
     {
         ButtonClicker.PlayClickSound();
+        // A pending Unpause from the resume delay must not end this pause.
+        CancelInvoke("Unpause");
         menuManager.ShowPauseMenu(_score);
         isPaused = true;
 

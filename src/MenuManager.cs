@@ -295,9 +295,9 @@ public class MenuManager : MonoBehaviour
 
     public void ShowPauseMenu(int score)
     {
-        // Logic sets isPaused only after calling this, so the first request goes through and
-        // repeated ones return here.
-        if (Logic.GetInstance().isPaused)
+        // Repeated requests while the pause menu is shown return here; one during the resume delay
+        // shows it again.
+        if (_state == MenuState.MENU_PAUSE_GAME)
             return;
 
         pauseScoreText.text = LanguageManager.Instance.GetText((int)ETEXT_TAG.SCORE).Text + ":" + score.ToString();

@@ -80,12 +80,16 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void APauseRequestWhilePausedDoesNothing()
+    public void APauseDuringTheResumeDelayShowsThePauseMenuAgainAndStaysPaused()
     {
         PlayNormalRun();
-        Do("pause", "click Resume", "pause", "wait 0.1");
-        Assert.Equal("PauseMenuHide", Animation("PauseMenu"));
-        Assert.Equal("HudShow", Animation("HudMenu"));
+        Do("pause", "click Resume", "pause", "wait 3.5");
+        Assert.Equal("PauseMenuShow", Animation("PauseMenu"));
+        Assert.True(Logic.isPaused);
+        Assert.False(Active("Jump"));
+
+        Do("click Resume", "wait 3.1", "click Jump");
+        Assert.Equal("Cody_Jump", Animation("Hero"));
     }
 
     [Fact]

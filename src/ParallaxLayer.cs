@@ -148,7 +148,15 @@ public class ParallaxLayer : MonoBehaviour
                 Collider2D[] colliders = t.GetComponentsInChildren<Collider2D>();
                 isNowVisible = CameraUtils.IsVisible2D(colliders);
 
-                float endX = t.position.x + collider.bounds.size.x;
+                // The right edge is the furthest one among the child's colliders.
+                float endX = t.position.x;
+                foreach (Collider2D childCollider in colliders)
+                {
+                    if (childCollider.bounds.max.x > endX)
+                    {
+                        endX = childCollider.bounds.max.x;
+                    }
+                }
 
                 if (endX > _lastX && isNowVisible)
                 {

@@ -31,6 +31,20 @@ public class SceneryTests : GameTest
 
         Until(() => first.localPosition.x > 0);
         Assert.Equal(hills.numberRepeatingElements * 20, first.localPosition.x, 3);
+
+        // A tile whose colliders are all on its own children.
+        ParallaxLayer rocks = new GameObject("Rocks").AddComponent<ParallaxLayer>();
+        rocks.customWidth = 40;
+        for (int i = 0; i < 2; i++)
+        {
+            var tile = new GameObject("RockTile" + i);
+            tile.transform.SetParent(rocks.transform, false);
+            tile.transform.localPosition = new Vector3(Camera.main.transform.position.x + i * 20, 0, 0);
+            var rock = new GameObject("Rock");
+            rock.transform.SetParent(tile.transform, false);
+            rock.AddComponent<BoxCollider2D>().size = new Vector2(20, 4);
+        }
+        Until(() => rocks.transform.GetChild(0).position.x > Camera.main.transform.position.x + 20);
     }
 
     [Fact]

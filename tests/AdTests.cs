@@ -51,6 +51,12 @@ public class AdTests : GameTest
         Do("touch Box");
         Assert.Equal(0, Count("show interstitial"));
         Assert.Equal(0, Count("load banner"));
+
+        // The restarts counted during the tutorial bring the first interstitial once it is done.
+        Do("click Restart", "wait 1", "click Slide", "wait " + Logic.timeBetweenTutorials, "click Jump");
+        Lay("Boxes");
+        Do("touch Box");
+        Assert.Equal(1, Count("show interstitial"));
     }
 
     [Fact]

@@ -55,8 +55,8 @@ namespace admanager
 			if (!_adMobInterstitial.IsLoaded () || _interstitialShown)
 				return false;
 
-			// Fires when the fourth restart is counted, then starts the count again from zero.
-			if (_restarts == INTERSTITIAL_FREQUENCY) {
+			// Fires once the fourth restart is counted, then starts the count again from zero.
+			if (_restarts >= INTERSTITIAL_FREQUENCY) {
 				_restarts = 0;
 				return true;
 			}
@@ -71,6 +71,9 @@ namespace admanager
 				return _adMobInterstitial;
 			}
 			string InterstitialID = "YOUR_ADMOB_INTERSTITIAL_UNIT_ID";
+			if (_adMobInterstitial != null) {
+				_adMobInterstitial.Destroy ();
+			}
 			_adMobInterstitial = new InterstitialAd(InterstitialID);
 
 			// Create an empty ad request.

@@ -50,6 +50,7 @@ public class OptionsMenu : UnityEngine.MonoBehaviour
         LanguageManager.Instance.SetText(ETEXT_TAG.OPTIONS, optionsText);
         LanguageManager.Instance.SetText(ETEXT_TAG.LOGIN, loginText);
         languageNameText.text = LanguageManager.Instance.CurrentLanguageName();
+        UpdateFacebookButtonText();
     }
 
     // Update is called once per frame

@@ -29,11 +29,13 @@ public class Section : MonoBehaviour
 
      //First step just display the whole level
      float width=0;
-     // Without both markers the width is 0, but start is still read below.
+     // Without both markers the width is 0; without a start there is nowhere to draw.
      if(start && end)
      { 
             width = end.transform.position.x - start.transform.position.x;
      }
+     if (!start)
+        return;
 
 
     Vector3 posCube = new Vector3(start.transform.position.x + width*.5f, .5f, 1);

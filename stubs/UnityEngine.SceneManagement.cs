@@ -26,8 +26,6 @@ namespace UnityEngine.SceneManagement
             pending = null;
             foreach (GameObject root in Engine.objects.Where(g => g.transform.parent == null && !g.kept).ToList())
                 Engine.DestroyTree(root, true);
-            Engine.invokes.RemoveAll(p => !p.target);
-            Engine.triggerContacts.Clear();
             Engine.Load(builders[name]);
         }
     }

@@ -59,7 +59,7 @@ public class LeaderboardMenu : MonoBehaviour
 
 		// Ranks follow the order of the returned list, starting at 1.
 		foreach (IDictionary<string,object> data in scoreList) {
-			GameObject obj = (GameObject)Instantiate (scoreEntryPanel);
+			GameObject obj = Instantiate (scoreEntryPanel);
 			// Passing false keeps the entry's local layout rather than its world position under
 			// the scroll list.
 			obj.transform.SetParent (scrollLists.transform, false);

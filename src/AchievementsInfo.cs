@@ -23,21 +23,18 @@ public class AchievementsInfo : MonoBehaviour {
 	}
 
 	String GetIOSAchievementWithId(String achievementId) {
-		String achievement = translationIOS[achievementId];
-		return achievement;
+		return translationIOS[achievementId];
 	}
 
 	String GetAndroidAchievementWithId(String achievementId) {
-		String achievement = translationAndroid[achievementId];
-		return achievement;
+		return translationAndroid[achievementId];
 	}
 
 	/// <summary>
 	/// Resolves through the Android table; an unknown ID throws KeyNotFoundException.
 	/// </summary>
 	String GetPlatformSpecificAchievementId(String achievementId) {
-		String achievement = GetAndroidAchievementWithId(achievementId);
-		return achievement;
+		return GetAndroidAchievementWithId(achievementId);
 	}
 
 	public void UnlockAchievementWithId(String achievementId) {

@@ -77,10 +77,9 @@ public class ScoreEntry : MonoBehaviour
 
 			// Assumes the returned texture is at least 128x128, otherwise Sprite.Create fails for
 			// the out-of-range rect.
-			Sprite s = Sprite.Create(
+			avatar.sprite = Sprite.Create(
                 r.Texture, new Rect(0, 0, 128, 128), new Vector2(0,0)
             );
-            avatar.sprite = s;
         }
         else
         {

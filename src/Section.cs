@@ -53,17 +53,12 @@ public class Section : MonoBehaviour
 
     public float GetRightmostX()
     {
-        // -99999 is a floor so any real edge wins.
-        float right = -99999;
-
-        right = GetRightmostXAux(transform);
-
-
-        return right;
+        return GetRightmostXAux(transform);
     }
 
     float GetRightmostXAux(Transform t)
     {
+      // -99999 is a floor so any real edge wins.
       float right = -99999;
 
       SpriteRenderer spriteRenderer = t.GetComponent<SpriteRenderer>();
